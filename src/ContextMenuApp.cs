@@ -176,9 +176,9 @@ namespace Ukaz_Net_v2
           lastRow = dt.Rows[dt.Rows.Count -1];
           foreach (DataRow r in dt.Rows) {
             if (id == (int) r[0]){
-              sb.Append(r[0].ToString());
-              sb.Append("  ");
               sb.Append(r[1].ToString());
+              sb.Append("  ");
+              sb.Append(r[2].ToString());
               sb.Append("\r\n");
             } else {
               cmdS.Parameters[0].Value = id;
@@ -194,9 +194,9 @@ namespace Ukaz_Net_v2
                 cmd.Parameters[1].Value = id;
                 cmd.ExecuteNonQuery();
               }
-              sb = new StringBuilder(r[0].ToString());
+              sb = new StringBuilder(r[1].ToString());
               sb.Append("  ");
-              sb.Append(r[1].ToString());
+              sb.Append(r[2].ToString());
               sb.Append("\r\n");
               id = (int)r[0];
             }
@@ -355,7 +355,8 @@ namespace Ukaz_Net_v2
     }
 
     public static void DetachDbI_Click(object sender, System.EventArgs e) {
-      ((DBNode)CurNode).TableI.Detach();
+      if (CurNode is UserCrDocsNode) ((UserCrDocsNode)CurNode).tableInfo.DelSelectdedFromDb();
+      else ((DBNode)CurNode).TableI.Detach();
     }
 
     public static void ExitI_Click(object sender, System.EventArgs e) {

@@ -241,6 +241,36 @@ public class GalvodexTableInfo : TableInfo
 			UkazNetApp.mainForm.SetDefaultCursor();
 		}
 
+		/// <summary>
+		/// Fills the document card for the shared grid's current row: the captions and values of
+		/// InfoCmd, and CurFile from the document's UImgPath.
+		/// </summary>
+		public void RowChanged(object sender, EventArgs e)
+		{
+			CurrencyManager curMan = 
+				(CurrencyManager)this.dataGrid.BindingContext[this.dataGrid.DataSource, this.dataGrid.DataMember];
+			if(curMan.Count==0)
+			{
+				UkazNetApp.hDoc.body.innerHTML="";
+				CurFile="";
+				return;
+			}
+			int id=(int)((DataRowView)curMan.Current).Row["id"];
+			InfoCmd.Parameters[0].Value=id;
+			DataTable InfoData=new DataTable();
+			new OleDbDataAdapter(InfoCmd).Fill(InfoData);
+			html="<table>";
+			foreach(DataRow row in InfoData.Rows)
+				foreach(DataColumn col in InfoData.Columns)
+					html+="<tr><td><b>"+System.Net.WebUtility.HtmlEncode(col.ColumnName)+"</b></td><td>"
+						+System.Net.WebUtility.HtmlEncode(row[col].ToString()).Replace("\r\n","<br>")+"</td></tr>";
+			html+="</table>";
+			OleDbCommand FileCmd=new OleDbCommand("select [UImgPath] from "+this.tableName+" where [id]=?",this.AcConn);
+			FileCmd.Parameters.Add("@id",OleDbType.Integer).Value=id;
+			CurFile=Convert.ToString(FileCmd.ExecuteScalar());
+			InsertBrowser();
+		}
+
 		public void InsertBrowser()
 		{
 			UkazNetApp.hDoc.body.innerHTML=html;

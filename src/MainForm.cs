@@ -539,6 +539,7 @@ namespace Ukaz_Net_v2
 																					  this.PageSetupI,
 																					  this.ViewCatalogI});
 			this.menuItem4.Text = "Печать каталога";
+			this.menuItem4.Popup += new System.EventHandler(this.menuItem5_Popup);
 			// 
 			// PrintCatalogI
 			// 
