@@ -16,6 +16,7 @@ namespace Ukaz_Net_v2
 		private System.Windows.Forms.Button OkB;
 		private System.Windows.Forms.Button CancelB;
 		private OleDbDataAdapter da;
+		private string clId = "";
 
 		public ClassifTreeView()
 		{
@@ -38,6 +39,7 @@ namespace Ukaz_Net_v2
 			this.treeView1.Name = "treeView1";
 			this.treeView1.TabIndex = 0;
 			this.treeView1.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.treeView1_BeforeExpand);
+			this.treeView1.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeView1_AfterSelect);
 			// 
 			// panel1
 			// 
@@ -111,6 +113,12 @@ namespace Ukaz_Net_v2
 			LoadBelow(e.Node.Nodes);
 		}
 
+		/// <summary>The chosen code is kept as it is selected: a closed dialog's tree may have none.</summary>
+		private void treeView1_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
+		{
+			clId = e.Node.Name;
+		}
+
 		/// <summary>Returns the ClId of the code chosen with OK, or "" on Cancel.</summary>
 		public static string GetClassif(ClassifInfo CI)
 		{
@@ -121,9 +129,9 @@ namespace Ukaz_Net_v2
 			f.LoadLevel(f.treeView1.Nodes, 0);
 			f.LoadBelow(f.treeView1.Nodes);
 			string res = "";
-			if (f.ShowDialog() == DialogResult.OK && f.treeView1.SelectedNode != null)
+			if (f.ShowDialog() == DialogResult.OK)
 			{
-				res = f.treeView1.SelectedNode.Name;
+				res = f.clId;
 			}
 			f.Dispose();
 			return res;

@@ -23,7 +23,13 @@ namespace Ukaz_Net_v2.Tests
 		static readonly List<Form> answered = new List<Form>();
 		public static readonly List<string> Messages = new List<string>();
 
-		public static readonly Action<Form> Ok = f => f.DialogResult = DialogResult.OK;
+		/// <summary>OK; a file dialog takes its file name only through its Open or Save button.</summary>
+		public static readonly Action<Form> Ok = f =>
+		{
+			foreach (Control c in f.Controls)
+				if (c is Button && (c.Text == "Open" || c.Text == "Save")) { ((Button)c).PerformClick(); return; }
+			f.DialogResult = DialogResult.OK;
+		};
 		public static readonly Action<Form> Yes = f => f.DialogResult = DialogResult.Yes;
 		public static readonly Action<Form> No = f => f.DialogResult = DialogResult.No;
 		public static readonly Action<Form> Cancel = f => f.DialogResult = DialogResult.Cancel;
@@ -49,17 +55,33 @@ namespace Ukaz_Net_v2.Tests
 			ready.WaitOne();
 		}
 
+		static Exception answerError;
+		static readonly Dictionary<Form, DateTime> seen = new Dictionary<Form, DateTime>();
+
 		static void AnswerDialogs()
 		{
 			answered.RemoveAll(f => !f.Visible);
 			foreach (Form f in new List<Form>(EachOpenForm()))
 			{
 				if (!f.Modal || !f.Visible || answered.Contains(f)) continue;
+				// Mono's file dialog reads its folder on a thread of its own that fails if the
+				// dialog is gone before it is done.
+				if (!seen.ContainsKey(f)) seen[f] = DateTime.Now;
+				if (f.GetType().FullName.Contains("CommonDialog") && DateTime.Now - seen[f] < TimeSpan.FromSeconds(1)) continue;
+				seen.Remove(f);
 				answered.Add(f);
 				lock (Messages) Messages.Add(Text(f));
 				Action<Form> answer;
 				lock (answers) answer = answers.Count > 0 ? answers.Dequeue() : Cancel;
-				f.BeginInvoke(answer, f);
+				f.BeginInvoke((MethodInvoker)delegate
+				{
+					try { answer(f); }
+					catch (Exception e)
+					{
+						answerError = answerError ?? e;
+						f.DialogResult = DialogResult.Cancel;
+					}
+				});
 			}
 		}
 
@@ -102,6 +124,8 @@ namespace Ukaz_Net_v2.Tests
 				catch (Exception e) { error = e; }
 			});
 			if (!r.AsyncWaitHandle.WaitOne(120000)) throw new TimeoutException("The UI thread did not finish.");
+			error = error ?? answerError;
+			answerError = null;
 			if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
 		}
 
@@ -202,7 +226,8 @@ namespace Ukaz_Net_v2.Tests
 
 		public DataGrid Grid { get { return UkazNetApp.mainDataGrid; } }
 
-		public string Card { get { return UkazNetApp.hDoc.body.innerHTML; } }
+		/// <summary>The text the card shows.</summary>
+		public string Card { get { return Ui.Find<TextBox>(Ui.Find<AxSHDocVw.AxWebBrowser>(Form)).Text; } }
 
 		public string Status
 		{
