@@ -162,6 +162,16 @@ namespace Ukaz_Net_v2.Tests
 			return m;
 		}
 
+		/// <summary>Clicks the button with that caption.</summary>
+		public static void Press(Control root, string text)
+		{
+			foreach (Control c in root.Controls)
+			{
+				if (c is Button && c.Text == text) ((Button)c).PerformClick();
+				else Press(c, text);
+			}
+		}
+
 		public static T Find<T>(Control root) where T : Control
 		{
 			foreach (Control c in root.Controls)
