@@ -674,7 +674,7 @@ namespace Ukaz_Net_v2
 						createCommand.CommandText+="["+CheckName(dr[0].ToString())+"] MEMO NULL,";
 					}
 					createCommand.CommandText=createCommand.CommandText.Substring(0, createCommand.CommandText.Length-1)+
-						"Ucomm memo null,UImgPath memo null)";
+						",Ucomm memo null,UImgPath memo null)";
 					createCommand.ExecuteNonQuery();
 					// The unique primary index on id makes a second row with the same id fail on
 					// insert.

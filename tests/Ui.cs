@@ -70,6 +70,15 @@ namespace Ukaz_Net_v2.Tests
 				if (f.GetType().FullName.Contains("CommonDialog") && DateTime.Now - seen[f] < TimeSpan.FromSeconds(1)) continue;
 				seen.Remove(f);
 				answered.Add(f);
+				// A dialog shown again right after it closed is a new question.
+				EventHandler hidden = null;
+				hidden = delegate
+				{
+					if (f.Visible) return;
+					answered.Remove(f);
+					f.VisibleChanged -= hidden;
+				};
+				f.VisibleChanged += hidden;
 				lock (Messages) Messages.Add(Text(f));
 				Action<Form> answer;
 				lock (answers) answer = answers.Count > 0 ? answers.Dequeue() : Cancel;
