@@ -76,15 +76,13 @@ namespace Ukaz_Net_v2
       RectangleF r = new RectangleF(0,0,0,0);
       r.X = LeftMargin;
       r.Y = TopMargin;
-      r.Height = headerHeight;
       r.Width = PageWidth - LeftMargin - RightMargin;
-      g.FillRectangle(backcolorbrush,r);
-      // Header height is remeasured after the background fill, so the fill uses the previous
-      // page's height; the first page's fill is therefore zero high.
       headerHeight = 0;
       for (int i = 0; i < CurColCount; i++){
         headerHeight =Math.Max(headerHeight,Convert.ToInt32(g.MeasureString(dataGrid.TableStyles[0].GridColumnStyles[i].HeaderText,dataGrid.HeaderFont,h[i+1] - h[i],sf).Height)+5);
       }
+      r.Height = headerHeight;
+      g.FillRectangle(backcolorbrush,r);
       
       for (int i = 0; i < CurColCount; i++){
         string ss = dataGrid.TableStyles[0].GridColumnStyles[i].HeaderText;

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Ukaz_Net_v2.Tests
+{
+	public class PrintTests
+	{
+		static void ManyRows(string main)
+		{
+			List<string> rows = new List<string>();
+			for (int i = 1; i <= 120; i++) rows.Add(i + "|2020-01-01|ГОСТ " + i + "|Действует|Изделие " + i + "|");
+			Db.Catalog(main, 1, "ГОСТ", "GOST", 0, rows.ToArray());
+		}
+
+		/// <summary>The dark pixels of the band under the top margin, where the header stands.</summary>
+		static string HeaderInk(Image page, PageSettings settings)
+		{
+			Bitmap b = new Bitmap(page);
+			int top = settings.Margins.Top * b.Height / settings.PaperSize.Height;
+			System.Text.StringBuilder ink = new System.Text.StringBuilder();
+			for (int y = top; y < top + 12; y++)
+				for (int x = 0; x < b.Width; x++)
+					ink.Append(b.GetPixel(x, y).GetBrightness() < 0.5 ? '#' : '.');
+			return ink.ToString();
+		}
+
+		[Fact]
+		public void CataloguePrintGivesEveryPageItsHeader()
+		{
+			using (App app = new App(ManyRows))
+			{
+				Ui.Run(() =>
+				{
+					app.Select("ГОСТ", "Показать все документы");
+					PreviewPrintController preview = new PreviewPrintController();
+					UkazNetApp.PrintDoc.PrintController = preview;
+					UkazNetApp.PrintDoc.Print();
+					PreviewPageInfo[] pages = preview.GetPreviewPageInfo();
+					Assert.True(pages.Length >= 3, pages.Length + " pages");
+					string header = HeaderInk(pages[0].Image, UkazNetApp.PrintDoc.DefaultPageSettings);
+					Assert.Contains("#", header);
+					foreach (PreviewPageInfo p in pages) Assert.Equal(header, HeaderInk(p.Image, UkazNetApp.PrintDoc.DefaultPageSettings));
+				});
+			}
+		}
+
+		[Fact]
+		public void PrintItemsAreEnabledOnlyWithData()
+		{
+			using (App app = new App(Db.Gost))
+			{
+				Ui.Run(() =>
+				{
+					MenuItem print = Ui.Menu(app.Form, "Файл", "Печать каталога");
+					Ui.Popup(print);
+					Assert.False(app.Form.PrintCatalogI.Enabled || app.Form.ViewCatalogI.Enabled);
+					app.Select("ГОСТ", "Показать все документы");
+					Ui.Popup(print);
+					Assert.True(app.Form.PrintCatalogI.Enabled && app.Form.ViewCatalogI.Enabled);
+				});
+			}
+		}
+
+		[Fact]
+		public void CopyPutsTheFocusedTextBoxSelectionOnTheClipboard()
+		{
+			using (App app = new App(Db.Gost))
+			{
+				Ui.Run(() =>
+				{
+					app.Select("ГОСТ", "Показать все документы");
+					TextBox card = Ui.Find<TextBox>(Ui.Find<AxSHDocVw.AxWebBrowser>(app.Form));
+					app.Form.Activate();
+					card.Focus();
+					Ui.WaitFor(() => card.Focused);
+					card.Select(0, 11);
+					Ui.Menu(app.Form, "Правка", "Копировать").PerformClick();
+					Assert.Equal("Обозначение", Clipboard.GetText());
+				});
+			}
+		}
+
+		[Fact]
+		public void AboutShowsTheTitleAndVersion()
+		{
+			using (App app = new App())
+			{
+				string text = null;
+				Ui.Answer(f => { text = Ui.Find<Label>(f).Text; f.DialogResult = DialogResult.OK; });
+				Ui.Run(() => Ui.Menu(app.Form, "Справка", "О программе").PerformClick());
+				Assert.Equal("Указатель стандартов.\r\nВерсия 1.0.0.0", text);
+			}
+		}
+	}
+}
