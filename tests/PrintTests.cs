@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
@@ -80,6 +83,36 @@ namespace Ukaz_Net_v2.Tests
 					Ui.Menu(app.Form, "Правка", "Копировать").PerformClick();
 					Assert.Equal("Обозначение", Clipboard.GetText());
 				});
+			}
+		}
+
+		[Fact]
+		public void HelpAndHomePageAreHandedToTheDesktop()
+		{
+			using (App app = new App())
+			{
+				string log = Path.Combine(app.Dir, "opened.txt");
+				File.WriteAllText(Path.Combine(app.Dir, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + log + "\n");
+				Mono.Unix.Native.Syscall.chmod(Path.Combine(app.Dir, "xdg-open"), Mono.Unix.Native.FilePermissions.ACCESSPERMS);
+				string path = Environment.GetEnvironmentVariable("PATH");
+				Environment.SetEnvironmentVariable("PATH", app.Dir + ":" + AppDomain.CurrentDomain.BaseDirectory + ":" + path);
+				try
+				{
+					Ui.Run(() =>
+					{
+						UkazNetApp.RootPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+						Ui.Menu(app.Form, "Справка", "Справка").PerformClick();
+						Ui.Menu(app.Form, "Справка", "Указатель стандартов в Интернете").PerformClick();
+					});
+					for (int i = 0; i < 100 && (!File.Exists(log) || File.ReadAllLines(log).Length < 2); i++) Thread.Sleep(100);
+					string[] opened = File.ReadAllLines(log);
+					Assert.Contains(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/readme.rtf", opened);
+					Assert.Contains(opened, line => line.StartsWith("http://"));
+				}
+				finally
+				{
+					Environment.SetEnvironmentVariable("PATH", path);
+				}
 			}
 		}
 
