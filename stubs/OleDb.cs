@@ -3,8 +3,8 @@
 // database) is an SQLite file here, and the work is handed on to Mono.Data.Sqlite. Only the
 // members the program calls are present. Behaviour kept from Jet: Data Source is read from the
 // connection string (quoted or not, backslashes as separators), a missing file is not created,
-// `?` parameters bind in order, integers come back as 32-bit, Fill appends to a filled table,
-// and CREATE UNIQUE INDEX ... WITH PRIMARY is accepted.
+// `?` parameters bind in order, LIKE ignores case, integers come back as 32-bit, Fill appends to
+// a filled table, and CREATE UNIQUE INDEX ... WITH PRIMARY is accepted.
 using System.Collections;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -19,10 +19,27 @@ namespace System.Data.OleDb
 		public static readonly Guid Tables = new Guid("c8b52229-5cf3-11ce-ade5-00aa0044773d");
 	}
 
+	/// <summary>Jet's LIKE ignores case in any alphabet; SQLite's only in ASCII.</summary>
+	[SqliteFunction(Name = "like", Arguments = 2, FuncType = FunctionType.Scalar)]
+	internal class JetLike : SqliteFunction
+	{
+		public override object Invoke(object[] args)
+		{
+			if (args[0] is DBNull || args[1] is DBNull) return DBNull.Value;
+			string pattern = "^" + Regex.Escape(Convert.ToString(args[0])).Replace("%", ".*").Replace("_", ".") + "$";
+			return Regex.IsMatch(Convert.ToString(args[1]), pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline) ? 1 : 0;
+		}
+	}
+
 	public class OleDbConnection
 	{
 		private readonly string path;
 		internal SqliteConnection Inner;
+
+		static OleDbConnection()
+		{
+			SqliteFunction.RegisterFunction(typeof(JetLike));
+		}
 
 		public OleDbConnection(string connectionString)
 		{

@@ -12,7 +12,8 @@ namespace Ukaz_Net_v2.Tests
 			{
 				Ui.Run(() =>
 				{
-					app.Select("ГОСТ", "Показать все документы");
+					ContextMenuApp.CurNode = app.Node("ГОСТ", "Показать все документы");
+					app.Form.OpenI.PerformClick();
 					Assert.Equal(3, app.Rows);
 					Assert.Equal("ГОСТ 3", app.Status);
 					Assert.Equal(new[] { "Обозначение", "Статус", "Заглавие" },

@@ -32,7 +32,7 @@ namespace Ukaz_Net_v2.Tests
 					ContextMenuApp.CurNode = app.Node("Пользовательские папки");
 					app.Form.AddFolderI.PerformClick();
 					Assert.Equal("Болты", app.Node("Пользовательские папки", "Болты").Text);
-					Assert.Equal(1, app.Form.AddToUserFolderI.MenuItems.Count);
+					Assert.Single(app.Form.AddToUserFolderI.MenuItems);
 					Assert.Equal("Болты", app.Form.CreateZkzI.MenuItems[0].Text);
 				});
 				Assert.Equal(1L, Db.Scalar(Path.Combine(app.Dir, "main.mdb"), "select count(*) from UserTables"));
@@ -72,9 +72,9 @@ namespace Ukaz_Net_v2.Tests
 				{
 					ContextMenuApp.CurNode = app.Node("Пользовательские папки", "Папка");
 					app.Form.DelFolderI.PerformClick();
-					Assert.Equal(0, app.Node("Пользовательские папки").Nodes.Count);
-					Assert.Equal(0, app.Form.AddToUserFolderI.MenuItems.Count);
-					Assert.Equal(0, app.Form.CreateZkzI.MenuItems.Count);
+					Assert.Empty(app.Node("Пользовательские папки").Nodes);
+					Assert.Empty(app.Form.AddToUserFolderI.MenuItems);
+					Assert.Empty(app.Form.CreateZkzI.MenuItems);
 				});
 				Assert.Equal(0L, Db.Scalar(Path.Combine(app.Dir, "main.mdb"), "select count(*) from UserDocuments"));
 			}

@@ -50,7 +50,7 @@ namespace Ukaz_Net_v2.Tests
 				Db.Catalog(main, 2, "СНиП", "SNIP", 0, "7|2020-01-01|СНиП 7|Действует|Болты и гайки|");
 			}))
 			{
-				Ui.Answer(f => { Search(f, 0, 2, "Болт"); Search(f, 1, 2, "Болт"); Ui.Press(f, "Найти"); },
+				Ui.Answer(f => { Search(f, 0, 2, "болт"); Search(f, 1, 2, "болт"); Ui.Press(f, "Найти"); },
 					f => { Ui.Find<TextBox>(f).Text = "Из поиска"; f.DialogResult = DialogResult.OK; });
 				Ui.Run(() =>
 				{

@@ -18,6 +18,8 @@ namespace Ukaz_Net_v2.Tests
 						new[] { UkazNetApp.mainTreeView.Nodes[0].Text, UkazNetApp.mainTreeView.Nodes[1].Text });
 					app.Form.SetBounds(40, 50, 700, 500);
 				});
+				Ui.Run(() => app.Form.ASearchI.PerformClick());
+				Assert.Empty(Ui.Messages);
 				app.Close();
 				app.Start();
 				Ui.Run(() => Assert.Equal(new Rectangle(40, 50, 700, 500), app.Form.Bounds));
