@@ -7,7 +7,6 @@ namespace Ukaz_Net_v2.Tests
 {
 	public class CatalogFileTests
 	{
-		static string Main(App app) { return Path.Combine(app.Dir, "main.mdb"); }
 
 		/// <summary>Runs a catalogue file menu item on a file and waits for its worker to end.</summary>
 		static void Run(MenuItem item, FileDialog dialog, string file)
@@ -60,11 +59,11 @@ namespace Ukaz_Net_v2.Tests
 				Ui.Answer(Ui.Ok);
 				Ui.Run(() => Run(app.Form.UpdateCatalogI, app.Form.openCatalogForUpdateDialog, update));
 				Assert.Equal("Обновление каталога СНиП завершено", Ui.LastMessage());
-				Assert.Equal("Отменен", Db.Scalar(Main(app), "select Status from SNIP where id=1"));
-				Assert.Equal("Действует", Db.Scalar(Main(app), "select Status from SNIP where id=2"));
-				Assert.Equal("Полы", Db.Scalar(Main(app), "select Title from SNIP where id=3"));
-				Assert.Equal("Заметка\r\nСтандарт удален из базы SELLERO", Db.Scalar(Main(app), "select Ucomm from SNIP where id=-2"));
-				Assert.Equal(0L, Db.Scalar(Main(app), "select count(*) from SNIP where id=4"));
+				Assert.Equal("Отменен", Db.Scalar(app.MainDb, "select Status from SNIP where id=1"));
+				Assert.Equal("Действует", Db.Scalar(app.MainDb, "select Status from SNIP where id=2"));
+				Assert.Equal("Полы", Db.Scalar(app.MainDb, "select Title from SNIP where id=3"));
+				Assert.Equal("Заметка\r\nСтандарт удален из базы SELLERO", Db.Scalar(app.MainDb, "select Ucomm from SNIP where id=-2"));
+				Assert.Equal(0L, Db.Scalar(app.MainDb, "select count(*) from SNIP where id=4"));
 			}
 		}
 
@@ -104,10 +103,10 @@ namespace Ukaz_Net_v2.Tests
 					Run(app.Form.AddOldDbI, app.Form.OpenOldDbDialog, old);
 					Assert.Equal("Ошибка при подключении. База СНиП уже подключена.", Ui.LastMessage());
 				});
-				Assert.Equal("Изм. 1  2001\r\nИзм. 2  2005", Db.Scalar(Main(app), "select izmemenia from SNIP where id=5"));
-				Assert.Equal(DBNull.Value, Db.Scalar(Main(app), "select izmemenia from SNIP where id=6"));
-				Assert.Equal("Изм. 1  2010", Db.Scalar(Main(app), "select izmemenia from SNIP where id=7"));
-				Assert.Equal(0L, Db.Scalar(Main(app), "select count(*) from SNIP where id=1"));
+				Assert.Equal("Изм. 1  2001\r\nИзм. 2  2005", Db.Scalar(app.MainDb, "select izmemenia from SNIP where id=5"));
+				Assert.Equal(DBNull.Value, Db.Scalar(app.MainDb, "select izmemenia from SNIP where id=6"));
+				Assert.Equal("Изм. 1  2010", Db.Scalar(app.MainDb, "select izmemenia from SNIP where id=7"));
+				Assert.Equal(0L, Db.Scalar(app.MainDb, "select count(*) from SNIP where id=1"));
 			}
 		}
 
@@ -127,7 +126,7 @@ namespace Ukaz_Net_v2.Tests
 					Assert.Equal("Пользовательские папки", UkazNetApp.mainTreeView.Nodes[0].Text);
 					Assert.Equal(0, app.Form.NewStandI.MenuItems.Count + app.Form.DetachDb2I.MenuItems.Count + UkazNetApp.aSearch.tableTab.TabPages.Count);
 				});
-				Assert.Equal(false, Db.Scalar(Main(app), "select Show from DocumentTypes where DocumentTypeId=1"));
+				Assert.Equal(false, Db.Scalar(app.MainDb, "select Show from DocumentTypes where DocumentTypeId=1"));
 				Ui.Run(() =>
 				{
 					Run(app.Form.AttachNewCatalogI, app.Form.openNewKatalog, file);
@@ -150,7 +149,7 @@ namespace Ukaz_Net_v2.Tests
 					app.Form.DetachDBI.PerformClick();
 					Assert.Equal(1, app.Rows);
 				});
-				Assert.Equal(-1L, Db.Scalar(Main(app), "select sum(id) from GOST where id<0"));
+				Assert.Equal(-1L, Db.Scalar(app.MainDb, "select sum(id) from GOST where id<0"));
 			}
 		}
 
@@ -172,8 +171,8 @@ namespace Ukaz_Net_v2.Tests
 					app.Select("Пользовательские папки", "Избранное");
 					Assert.Equal(2, app.Rows);
 				});
-				Assert.Equal("Срок  2025\r\nЦена  100\r\n", Db.Scalar(Main(app), "select UComm from GOST where id=1"));
-				Assert.Equal("Срок  2030\r\n", Db.Scalar(Main(app), "select UComm from GOST where id=3"));
+				Assert.Equal("Срок  2025\r\nЦена  100\r\n", Db.Scalar(app.MainDb, "select UComm from GOST where id=1"));
+				Assert.Equal("Срок  2030\r\n", Db.Scalar(app.MainDb, "select UComm from GOST where id=3"));
 			}
 		}
 
@@ -193,7 +192,7 @@ namespace Ukaz_Net_v2.Tests
 					app.Form.saveFileI.PerformClick();
 					Assert.Equal("База успешно сохранена", Ui.LastMessage());
 				});
-				Db.Exec(Main(app), "delete from GOST");
+				Db.Exec(app.MainDb, "delete from GOST");
 				Ui.Answer(Ui.Ok, Ui.Yes, Ui.Ok);
 				Ui.Run(() =>
 				{

@@ -10,7 +10,6 @@ namespace Ukaz_Net_v2.Tests
 	{
 		static TableFieldsPanel Panel { get { return ((GalvodexTableInfo)UkazNetApp.Tables[1]).thisTablePanel; } }
 
-		static string Main(App app) { return Path.Combine(app.Dir, "main.mdb"); }
 
 		static Action<Form> Fill(params string[] values)
 		{
@@ -34,8 +33,8 @@ namespace Ukaz_Net_v2.Tests
 					app.Select("ГОСТ", "Добавленные пользователем документы");
 					Assert.Equal(2, app.Rows);
 				});
-				Assert.Equal("СТП 2", Db.Scalar(Main(app), "select Oboz from GOST where id=-2"));
-				Assert.Equal("Первый", Db.Scalar(Main(app), "select Title from GOST where id=-1"));
+				Assert.Equal("СТП 2", Db.Scalar(app.MainDb, "select Oboz from GOST where id=-2"));
+				Assert.Equal("Первый", Db.Scalar(app.MainDb, "select Title from GOST where id=-1"));
 			}
 		}
 
@@ -62,7 +61,7 @@ namespace Ukaz_Net_v2.Tests
 					Fill("СТП 1")(f);
 				}, pick, pick);
 				Ui.Run(() => Ui.Menu(app.Form, "Действия", "Новая запись в каталоге", "ГОСТ").PerformClick());
-				Assert.Equal("21.060,21.060", Db.Scalar(Main(app), "select Oks from GOST where id=-1"));
+				Assert.Equal("21.060,21.060", Db.Scalar(app.MainDb, "select Oks from GOST where id=-1"));
 			}
 		}
 
@@ -90,7 +89,7 @@ namespace Ukaz_Net_v2.Tests
 					app.Form.EditDocI.PerformClick();
 					Assert.Contains("Заглавие  Новый", app.Card);
 				});
-				Assert.Equal(DBNull.Value, Db.Scalar(Main(app), "select Status from GOST where id=-1"));
+				Assert.Equal(DBNull.Value, Db.Scalar(app.MainDb, "select Status from GOST where id=-1"));
 			}
 		}
 
@@ -112,8 +111,8 @@ namespace Ukaz_Net_v2.Tests
 					app.Form.DeleteDocI.PerformClick();
 					Assert.Equal(0, app.Rows);
 				});
-				Assert.Equal(0L, Db.Scalar(Main(app), "select count(*) from GOST where id=-1"));
-				Assert.Equal(0L, Db.Scalar(Main(app), "select count(*) from UserDocuments"));
+				Assert.Equal(0L, Db.Scalar(app.MainDb, "select count(*) from GOST where id=-1"));
+				Assert.Equal(0L, Db.Scalar(app.MainDb, "select count(*) from UserDocuments"));
 			}
 		}
 
@@ -129,7 +128,7 @@ namespace Ukaz_Net_v2.Tests
 					app.Form.EditCommentI.PerformClick();
 					Assert.Contains("Комментарий  Проверить", app.Card);
 				});
-				Assert.Equal("Проверить", Db.Scalar(Main(app), "select UComm from GOST where id=1"));
+				Assert.Equal("Проверить", Db.Scalar(app.MainDb, "select UComm from GOST where id=1"));
 			}
 		}
 
@@ -152,7 +151,7 @@ namespace Ukaz_Net_v2.Tests
 					app.Form.OpenCFileI.PerformClick();
 					Assert.Equal("Файл удален или перемещен", Ui.LastMessage());
 				});
-				Assert.Equal(file, Db.Scalar(Main(app), "select UImgPath from GOST where id=1"));
+				Assert.Equal(file, Db.Scalar(app.MainDb, "select UImgPath from GOST where id=1"));
 			}
 		}
 	}

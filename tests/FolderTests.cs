@@ -35,7 +35,7 @@ namespace Ukaz_Net_v2.Tests
 					Assert.Single(app.Form.AddToUserFolderI.MenuItems);
 					Assert.Equal("Болты", app.Form.CreateZkzI.MenuItems[0].Text);
 				});
-				Assert.Equal(1L, Db.Scalar(Path.Combine(app.Dir, "main.mdb"), "select count(*) from UserTables"));
+				Assert.Equal(1L, Db.Scalar(app.MainDb, "select count(*) from UserTables"));
 			}
 		}
 
@@ -59,7 +59,7 @@ namespace Ukaz_Net_v2.Tests
 					app.Form.DelFromUserFolderI.PerformClick();
 					Assert.Equal(1, app.Rows);
 				});
-				Assert.Equal(3L, Db.Scalar(Path.Combine(app.Dir, "main.mdb"), "select sum(DocumentId) from UserDocuments"));
+				Assert.Equal(3L, Db.Scalar(app.MainDb, "select sum(DocumentId) from UserDocuments"));
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace Ukaz_Net_v2.Tests
 					Assert.Empty(app.Form.AddToUserFolderI.MenuItems);
 					Assert.Empty(app.Form.CreateZkzI.MenuItems);
 				});
-				Assert.Equal(0L, Db.Scalar(Path.Combine(app.Dir, "main.mdb"), "select count(*) from UserDocuments"));
+				Assert.Equal(0L, Db.Scalar(app.MainDb, "select count(*) from UserDocuments"));
 			}
 		}
 

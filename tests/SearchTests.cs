@@ -62,7 +62,7 @@ namespace Ukaz_Net_v2.Tests
 					Assert.Contains("Болты и гайки", app.Card);
 					app.Form.EditCommentI.PerformClick();
 				});
-				Assert.Equal("Из поиска", Db.Scalar(Path.Combine(app.Dir, "main.mdb"), "select UComm from SNIP where id=7"));
+				Assert.Equal("Из поиска", Db.Scalar(app.MainDb, "select UComm from SNIP where id=7"));
 			}
 		}
 

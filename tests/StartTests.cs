@@ -11,7 +11,7 @@ namespace Ukaz_Net_v2.Tests
 		{
 			using (App app = new App())
 			{
-				Assert.True(File.Exists(Path.Combine(app.Dir, "main.mdb")));
+				Assert.True(File.Exists(app.MainDb));
 				Ui.Run(() =>
 				{
 					Assert.Equal(new[] { "Пользовательские папки", "Результаты поиска" },

@@ -209,8 +209,8 @@ namespace Ukaz_Net_v2.Tests
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mainBlank.mdb"), Path.Combine(Dir, "mainBlank.mdb"));
 			if (prepare != null)
 			{
-				File.Copy(Path.Combine(Dir, "mainBlank.mdb"), Path.Combine(Dir, "main.mdb"));
-				prepare(Path.Combine(Dir, "main.mdb"));
+				File.Copy(Path.Combine(Dir, "mainBlank.mdb"), MainDb);
+				prepare(MainDb);
 			}
 			Start();
 		}
@@ -242,6 +242,8 @@ namespace Ukaz_Net_v2.Tests
 			Close();
 			Ui.Reset();
 		}
+
+		public string MainDb { get { return Path.Combine(Dir, "main.mdb"); } }
 
 		public DataGrid Grid { get { return UkazNetApp.mainDataGrid; } }
 
