@@ -1124,7 +1124,9 @@ namespace Ukaz_Net_v2
 				}
                 
 				// Prints UkazNetApp.PrintDoc, not the pd field of this form, and only after the
-				// user confirms the print dialog.
+				// user confirms the print dialog, through the printer's controller in place of the
+				// one a preview leaves on the document.
+				UkazNetApp.PrintDoc.PrintController=new System.Drawing.Printing.StandardPrintController();
 				if (printDialog1.ShowDialog() == DialogResult.OK)
 					(UkazNetApp.PrintDoc).Print();
 

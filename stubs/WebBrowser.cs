@@ -125,6 +125,8 @@ namespace AxSHDocVw
 					view.Copy();
 					break;
 				case SHDocVw.OLECMDID.OLECMDID_PRINT:
+					// A preview leaves its own controller on the document: print through the printer's.
+					printDocument.PrintController = new StandardPrintController();
 					printDocument.Print();
 					break;
 				case SHDocVw.OLECMDID.OLECMDID_PAGESETUP:
@@ -152,7 +154,9 @@ namespace AxSHDocVw
 			{
 				SizeF size = e.Graphics.MeasureString(printLines[printLine], Font, (int)area.Width);
 				if (y + size.Height > area.Bottom && y > area.Top) break;
-				e.Graphics.DrawString(printLines[printLine], Font, Brushes.Black, new RectangleF(area.Left, y, area.Width, size.Height));
+				// Into a box down to the bottom margin: a printer's surface places text lower than
+				// the measure, and a box of the line's height clips it away.
+				e.Graphics.DrawString(printLines[printLine], Font, Brushes.Black, new RectangleF(area.Left, y, area.Width, area.Bottom - y));
 				y += size.Height;
 			}
 			e.HasMorePages = printLine < printLines.Length;

@@ -51,6 +51,24 @@ namespace Ukaz_Net_v2.Tests
 		}
 
 		[Fact]
+		public void CataloguePrintAfterPreviewReachesThePrinter()
+		{
+			using (App app = new App(Db.Gost))
+			{
+				Ui.Run(() =>
+				{
+					app.Select("ГОСТ", "Показать все документы");
+					Ui.Answer(f => { Ui.WaitFor(() => UkazNetApp.PrintDoc.PrintController.IsPreview); f.Close(); }, Ui.Ok);
+					Ui.Menu(app.Form, "Файл", "Печать каталога", "Предварительный просмотр каталога").PerformClick();
+					UkazNetApp.PrintDoc.PrinterSettings.PrintToFile = true;
+					UkazNetApp.PrintDoc.PrinterSettings.PrintFileName = Path.Combine(app.Dir, "catalog.ps");
+					Ui.Menu(app.Form, "Файл", "Печать каталога", "Печать").PerformClick();
+					Assert.True(File.Exists(Path.Combine(app.Dir, "catalog.ps")));
+				});
+			}
+		}
+
+		[Fact]
 		public void PrintItemsAreEnabledOnlyWithData()
 		{
 			using (App app = new App(Db.Gost))
