@@ -136,10 +136,11 @@ namespace Ukaz_Net_v2
     /// column, and the old UserDocs list goes into the "Избранное" folder.
     /// </summary>
     public static void ImportI_Click(object sender, System.EventArgs e) {
+      OleDbConnection conn = null;
       try {
         if (UkazNetApp.mainForm.OpenOldMainDbDialog.ShowDialog() != DialogResult.OK)
           return;
-        OleDbConnection conn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\"" + UkazNetApp.mainForm.OpenOldMainDbDialog.FileName+ "\";Jet OLEDB:Database Password=YOUR_DB_PASSWORD");
+        conn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\"" + UkazNetApp.mainForm.OpenOldMainDbDialog.FileName+ "\";Jet OLEDB:Database Password=YOUR_DB_PASSWORD");
         conn.Open();
         UkazNetApp.mainForm.SetWaitCursor();
 
@@ -169,9 +170,9 @@ namespace Ukaz_Net_v2
           if (dt.Rows.Count <= 0) continue;
           id = (int)dt.Rows[0][0];
           cmdS.Parameters[0].Value = id;
-          // ExecuteScalar returns null when the document row is missing, and ToString would then
-          // throw and stop the import.
-          value = cmdS.ExecuteScalar().ToString();
+          // ExecuteScalar returns null when the document row is missing; Convert.ToString makes
+          // that "", and the update then touches no row.
+          value = Convert.ToString(cmdS.ExecuteScalar());
           sb = new StringBuilder("");
           lastRow = dt.Rows[dt.Rows.Count -1];
           foreach (DataRow r in dt.Rows) {
@@ -182,7 +183,7 @@ namespace Ukaz_Net_v2
               sb.Append("\r\n");
             } else {
               cmdS.Parameters[0].Value = id;
-              value = cmdS.ExecuteScalar().ToString();
+              value = Convert.ToString(cmdS.ExecuteScalar());
               if (value == ""){
                 cmd.Parameters[0].Value = sb.ToString();
                 cmd.Parameters[1].Value = id;
@@ -204,7 +205,7 @@ namespace Ukaz_Net_v2
           // The last group never hits the id-change branch inside the loop, so it is flushed here.
           id = (int) lastRow[0];
           cmdS.Parameters[0].Value = id;
-          value = cmdS.ExecuteScalar().ToString();
+          value = Convert.ToString(cmdS.ExecuteScalar());
           if (value == "") {
             cmd.Parameters[0].Value = sb.ToString();
             cmd.Parameters[1].Value = id;
@@ -277,6 +278,7 @@ namespace Ukaz_Net_v2
         MessageBox.Show(err.ToString());
       }
       finally {
+        if (conn != null) conn.Close();
         UkazNetApp.mainForm.SetDefaultCursor();
       }
 

@@ -63,10 +63,6 @@ namespace Ukaz_Net_v2
 				// printable width of 800 give edges at LeftMargin, +200, +800.
 				h[i+1] =LeftMargin+ (PageWidth - LeftMargin - RightMargin) * CurW / TotalWidth;
 			}
-      // Keeps the header from taking more than a sixth of the printable height.
-      if (headerHeight > (PageHeight - TopMargin - BottomMargin)/6){
-        headerHeight = (PageHeight - TopMargin - BottomMargin)/6;
-      }
     }
 
     public void DrawHeader(Graphics g){
@@ -81,6 +77,10 @@ namespace Ukaz_Net_v2
       for (int i = 0; i < CurColCount; i++){
         headerHeight =Math.Max(headerHeight,Convert.ToInt32(g.MeasureString(dataGrid.TableStyles[0].GridColumnStyles[i].HeaderText,dataGrid.HeaderFont,h[i+1] - h[i],sf).Height)+5);
       }
+      // Keeps the header from taking more than a sixth of the printable height.
+      if (headerHeight > (PageHeight - TopMargin - BottomMargin)/6){
+        headerHeight = (PageHeight - TopMargin - BottomMargin)/6;
+      }
       r.Height = headerHeight;
       g.FillRectangle(backcolorbrush,r);
       
@@ -93,17 +93,19 @@ namespace Ukaz_Net_v2
       // Lines holds the y of each horizontal grid line on the current page, starting under the
       // header.
       Lines.Add((float)(headerHeight + TopMargin));
+      forecolorbrush.Dispose();
+      backcolorbrush.Dispose();
     }
     protected override void OnPrintPage(PrintPageEventArgs e){
       base.OnPrintPage(e);
       DrawHeader(e.Graphics);
       int y = TopMargin + headerHeight;
+      SolidBrush forecolorbrush = new SolidBrush(dataGrid.ForeColor);
+      SolidBrush backcolorbrush = new SolidBrush(dataGrid.BackColor);
+      SolidBrush abackcolorbrush = new SolidBrush(dataGrid.AlternatingBackColor);
+      Pen pen = new Pen(dataGrid.GridLineColor,1);
       
       try{
-        SolidBrush forecolorbrush = new SolidBrush(dataGrid.ForeColor);
-        SolidBrush backcolorbrush = new SolidBrush(dataGrid.BackColor);
-          SolidBrush abackcolorbrush = new SolidBrush(dataGrid.AlternatingBackColor);
-          Pen pen = new Pen(dataGrid.GridLineColor,1);
         RectangleF row = new RectangleF(0,0,0,0);
 
         // RowCount carries across pages, so each page resumes at the first row not yet printed.
@@ -114,7 +116,7 @@ namespace Ukaz_Net_v2
 					//get height required for the next row
           int rowheight = 0;
           for (int j = 0; j < CurColCount; j++)
-            rowheight = Math.Max(rowheight,Convert.ToInt32(e.Graphics.MeasureString(dataGrid[i,j].ToString(),dataGrid.HeaderFont,h[j+1] - h[j],sf).Height) + 5);
+            rowheight = Math.Max(rowheight,Convert.ToInt32(e.Graphics.MeasureString(dataGrid[i,j].ToString(),dataGrid.Font,h[j+1] - h[j],sf).Height) + 5);
 
           //compensate for column label height on new page
           if ((y + rowheight > PageHeight - BottomMargin) && (RowCount == sourcerow)) rowheight = PageHeight - BottomMargin - y;
@@ -154,6 +156,12 @@ namespace Ukaz_Net_v2
         e.HasMorePages = false;
       }catch(Exception exp){
         MessageBox.Show(exp.ToString());
+        e.Cancel = true;
+      }finally{
+        forecolorbrush.Dispose();
+        backcolorbrush.Dispose();
+        abackcolorbrush.Dispose();
+        pen.Dispose();
       }
     }
 
@@ -161,6 +169,7 @@ namespace Ukaz_Net_v2
 			Pen pen = new Pen(dataGrid.GridLineColor);
 			for (int i = 0; i < lines.Count; i++)
 				g.DrawLine(pen,LeftMargin,(float)lines[i],PageWidth - RightMargin ,(float)lines[i]);
+			pen.Dispose();
 		}
 		private void DrawVerticalGridLines(Graphics g,Pen ThelinePen, int bottom){
 			for (int  i = 0; i <= CurColCount; i++)

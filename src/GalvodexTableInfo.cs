@@ -386,6 +386,7 @@ public class GalvodexTableInfo : TableInfo
 					UpdateCmd.ExecuteNonQuery();
 					RowChanged(null,null);
 				}
+				f.Dispose();
 			}
 			catch(Exception e)
 			{
@@ -487,6 +488,7 @@ public class GalvodexTableInfo : TableInfo
 					MessageBox.Show(e.ToString());
 				}
 			}
+			f.Dispose();
 		}
 
 		public override void DelSelectdedFromDb()

@@ -888,7 +888,7 @@ namespace Ukaz_Net_v2
 			// shown in it.
 			Browser.Navigate("about:blank",ref o,ref o,ref o,ref o);
 			
-
+			IsolatedStorageFileStream sfs=null;
 			try
 			{
 				
@@ -896,7 +896,7 @@ namespace Ukaz_Net_v2
 				// Settings live in per-user, per-assembly isolated storage, so another user or
 				// another build of the assembly starts with default bounds.
 				IsolatedStorageFile sf=IsolatedStorageFile.GetUserStoreForAssembly();
-				IsolatedStorageFileStream sfs=new IsolatedStorageFileStream("qq.xml",FileMode.Open,FileAccess.Read,sf);
+				sfs=new IsolatedStorageFileStream("qq.xml",FileMode.Open,FileAccess.Read,sf);
 
 				Settings sett=new Settings();
 				SoapFormatter sf1=new SoapFormatter();
@@ -911,7 +911,7 @@ namespace Ukaz_Net_v2
 			}
 			catch(System.Exception)
 			{				
-
+				if(sfs!=null) sfs.Close();
 			}
 			
 		}

@@ -15,7 +15,7 @@ namespace Ukaz_Net_v2{
             // integer "id" column, or this cast throws.
             if ((int)((DataRowView)source.List[rowNum]).Row["id"] < 0)
             {
-                backBrush = new SolidBrush(Color.LightBlue); 
+                backBrush = Brushes.LightBlue; 
             }
 			g.FillRectangle(backBrush, bounds);
 

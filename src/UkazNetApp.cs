@@ -455,10 +455,11 @@ namespace Ukaz_Net_v2
 		/// </summary>
 		public static void AttachOldCatalog()
 		{
+			OleDbConnection tempConn=null;
 			try
 			{
 				mainForm.Enabled=false;
-				OleDbConnection tempConn=new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\""+mainForm.OpenOldDbDialog.FileName+"\";Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER");
+				tempConn=new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\""+mainForm.OpenOldDbDialog.FileName+"\";Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER");
 				tempConn.Open();
 				mainForm.SetWaitCursor();
 				OleDbDataAdapter daManifest=new OleDbDataAdapter("select [Name],[TableName],[DocumentTypeId],[Description],[AddInfoTableName] from Manifest",tempConn);
@@ -540,6 +541,12 @@ namespace Ukaz_Net_v2
 					}
 					if (AddInfoTableName!="")
 					{
+						// Info rows whose DocumentId matches no catalogue row are passed over.
+						while (currentAddInfoRow<dtIzm.Rows.Count && (int)dtIzm.Rows[currentAddInfoRow][0]<(int)dr["id"])
+						{
+							currentAddInfoRow++;
+							currentAddInfoId=currentAddInfoRow<dtIzm.Rows.Count?(int)dtIzm.Rows[currentAddInfoRow][0]:-1;
+						}
 						if ((int)dr["id"]==currentAddInfoId)
 						{
 							// Every info row with the current DocumentId becomes one line of the
@@ -597,6 +604,7 @@ namespace Ukaz_Net_v2
 			}
 			finally
 			{
+				if (tempConn!=null) tempConn.Close();
 				
 				ProgressWin.CloseProgressWin();
 				mainForm.SetDefaultCursor();
@@ -611,11 +619,12 @@ namespace Ukaz_Net_v2
 		/// </summary>
 		public static void AttachNewCatalog()
 		{
+			OleDbConnection tempConn=null;
 			try
 			{
 				
 				mainForm.Enabled=false;
-				OleDbConnection tempConn=new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\""+mainForm.openNewKatalog.FileName+"\";Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER");
+				tempConn=new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\""+mainForm.openNewKatalog.FileName+"\";Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER");
 				tempConn.Open();
 				mainForm.SetWaitCursor();
 				OleDbDataAdapter daManifest=new OleDbDataAdapter("select [Name],[TableName],[DocumentTypeId],[Description] from Manifest",tempConn);
@@ -766,6 +775,7 @@ namespace Ukaz_Net_v2
 			}
 			finally
 			{
+				if (tempConn!=null) tempConn.Close();
 				
 				ProgressWin.CloseProgressWin();
 				mainForm.SetDefaultCursor();
@@ -781,10 +791,11 @@ namespace Ukaz_Net_v2
 		public static void UpdateCatalog()
 		{
 			string dbName="";
+			OleDbConnection tempConn=null;
 			try
 			{				
 				mainForm.Enabled=false;
-				OleDbConnection tempConn=new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\""+mainForm.openCatalogForUpdateDialog.FileName+"\";Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER");
+				tempConn=new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\""+mainForm.openCatalogForUpdateDialog.FileName+"\";Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER");
 				tempConn.Open();
 				mainForm.SetWaitCursor();
 				OleDbDataAdapter daManifest=new OleDbDataAdapter("select [Name],[TableName],[DocumentTypeId],[Description],[version] from Manifest",tempConn);
@@ -914,7 +925,9 @@ namespace Ukaz_Net_v2
 						}
 						else
 						{
-							DateTime dt=(DateTime)cVal;
+							// A row with no ModifDate, as the old-format attach leaves it, counts as
+							// older than any source row.
+							DateTime dt=cVal==DBNull.Value?DateTime.MinValue:(DateTime)cVal;
 							// An existing row is overwritten only when the source ModifDate is
 							// newer. Equal or older rows are left unchanged.
 							if (dt<(DateTime)dr[modifDateColIndex-1])
@@ -938,6 +951,7 @@ namespace Ukaz_Net_v2
 			}
 			finally
 			{
+				if (tempConn!=null) tempConn.Close();
 				
 				ProgressWin.CloseProgressWin();
 				mainForm.SetDefaultCursor();

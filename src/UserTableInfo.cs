@@ -364,6 +364,7 @@ namespace Ukaz_Net_v2
 
         public void CreateZakazFile()
         {
+            System.IO.StreamWriter writer = null;
             try
             {
                 UkazNetApp.mainForm.SetWaitCursor();
@@ -376,7 +377,7 @@ namespace Ukaz_Net_v2
                 }
 
                 // Written in Windows-1251, overwriting any existing file.
-                System.IO.StreamWriter writer = new System.IO.StreamWriter(UkazNetApp.mainForm.saveZkzFileDialog.FileName, false, System.Text.Encoding.GetEncoding(1251));
+                writer = new System.IO.StreamWriter(UkazNetApp.mainForm.saveZkzFileDialog.FileName, false, System.Text.Encoding.GetEncoding(1251));
                 OleDbDataAdapter adapter = new OleDbDataAdapter("select DocumentTypeid,DocumentId from UserDocuments where userTableId=?", UkazNetApp.mainConn);
                 adapter.SelectCommand.Parameters.Add("parentid", OleDbType.Integer).Value = Id;
                 DataTable table = new DataTable();
@@ -391,6 +392,7 @@ namespace Ukaz_Net_v2
             }
             catch (Exception e)
             {
+                if (writer != null) writer.Close();
                 MessageBox.Show(e.ToString());
                 UkazNetApp.mainForm.SetDefaultCursor();
             }

@@ -102,7 +102,11 @@ namespace Ukaz_Net_v2.Tests
 					Assert.Equal(4, app.Rows);
 					Run(app.Form.AddOldDbI, app.Form.OpenOldDbDialog, old);
 					Assert.Equal("Ошибка при подключении. База СНиП уже подключена.", Ui.LastMessage());
+					// The old format leaves ModifDate empty; an update still applies to those rows.
+					Run(app.Form.UpdateCatalogI, app.Form.openCatalogForUpdateDialog, Snip(app, "new.vk2", "5|2021-01-01|СНиП 5|Отменен|Крыши|"));
+					Assert.Equal("Обновление каталога СНиП завершено", Ui.LastMessage());
 				});
+				Assert.Equal("Отменен", Db.Scalar(app.MainDb, "select Status from SNIP where id=5"));
 				Assert.Equal("Изм. 1  2001\r\nИзм. 2  2005", Db.Scalar(app.MainDb, "select izmemenia from SNIP where id=5"));
 				Assert.Equal(DBNull.Value, Db.Scalar(app.MainDb, "select izmemenia from SNIP where id=6"));
 				Assert.Equal("Изм. 1  2010", Db.Scalar(app.MainDb, "select izmemenia from SNIP where id=7"));
@@ -160,7 +164,7 @@ namespace Ukaz_Net_v2.Tests
 			{
 				string old = Path.Combine(app.Dir, "oldmain.mdb");
 				Db.Exec(old, "create table UserAddInfo(id Int, name Text, value Text, DocumentTypeId Int)",
-					"insert into UserAddInfo values(1,'Срок','2025',1),(1,'Цена','100',1),(3,'Срок','2030',1)",
+					"insert into UserAddInfo values(0,'Срок','1999',1),(1,'Срок','2025',1),(1,'Цена','100',1),(3,'Срок','2030',1)",
 					"create table UserDocs(Id Int, DocumentTypeId Int)", "insert into UserDocs values(2,1),(3,1)");
 				Ui.Answer(Ui.Ok, Ui.Ok);
 				Ui.Run(() =>

@@ -46,6 +46,13 @@ namespace Ukaz_Net_v2.Tests
 					string header = HeaderInk(pages[0].Image, UkazNetApp.PrintDoc.DefaultPageSettings);
 					Assert.Contains("#", header);
 					foreach (PreviewPageInfo p in pages) Assert.Equal(header, HeaderInk(p.Image, UkazNetApp.PrintDoc.DefaultPageSettings));
+					// Rows are measured in the grid's font, not in its header's.
+					app.Grid.HeaderFont = new Font(app.Grid.Font.FontFamily, 24);
+					UkazNetApp.PrintDoc.Print();
+					int smallFontPages = preview.GetPreviewPageInfo().Length;
+					app.Grid.Font = app.Grid.HeaderFont;
+					UkazNetApp.PrintDoc.Print();
+					Assert.True(smallFontPages < preview.GetPreviewPageInfo().Length, smallFontPages + " pages");
 				});
 			}
 		}
